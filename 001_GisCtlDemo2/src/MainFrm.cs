@@ -424,7 +424,7 @@ namespace GisCtlDemo2
 
 			m_LastCheckedMenuItem = mi;
 
-			m_LineViewer.CurrentTool = LVTool.ZoomInRect;
+			m_LineViewer.CurrentTool = LVTool.ZoomToRect;
 		}
 
 		private void mnToolSelObj_Click(object sender, System.EventArgs e)
@@ -437,7 +437,7 @@ namespace GisCtlDemo2
 
 			m_LastCheckedMenuItem = mi;
 
-			m_LineViewer.CurrentTool = LVTool.SelectObject;
+			m_LineViewer.CurrentTool = LVTool.CaptureObject;
 		}
 
 		private void mnToolSetCenter_Click(object sender, System.EventArgs e)
@@ -450,7 +450,7 @@ namespace GisCtlDemo2
 
 			m_LastCheckedMenuItem = mi;
 
-			m_LineViewer.CurrentTool = LVTool.SetCenterPoint;
+			m_LineViewer.CurrentTool = LVTool.SetCenter;
 		}
 
 		private void toolBar1_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)

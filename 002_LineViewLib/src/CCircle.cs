@@ -51,13 +51,13 @@ namespace LineViewLib
             // missing fill on.
             if (FillColor >= 0)
             {
-				brush.Color = Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_REGION : FillColor);
+				brush.Color = Color.FromArgb(255, Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_REGION : FillColor));
 				g.FillEllipse(brush, left - r, top - r, r * 2, r * 2);
 			}
 
 			if (StrokeColor >= 0)
 			{
-				pen.Color = Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor);
+				pen.Color = Color.FromArgb(255, Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor));
 				g.DrawEllipse(pen, left - r, top - r, r * 2, r * 2);
             }
         }
@@ -74,13 +74,13 @@ namespace LineViewLib
 
             if (FillColor >= 0)
             {
-				brush.Color = Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_REGION : FillColor);
+				brush.Color = Color.FromArgb(255, Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_REGION : FillColor));
 				g.FillEllipse(brush, left - r, top - r, r * 2, r * 2);
 			}
 
 			if (StrokeColor >= 0)
 			{
-				pen.Color = Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor);
+				pen.Color = Color.FromArgb(255, Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor));
 				g.DrawEllipse(pen, left - r, top - r, r * 2, r * 2);
             }
         }

@@ -115,8 +115,8 @@ namespace LineViewLib
 			int linecolor = SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : this.StrokeColor;
 			int regioncolor = SELECTED ? LVDef.COLOR_HIGHLIGHT_REGION : this.FillColor;
 
-			pen.Color = Color.FromArgb(linecolor);
-			brush.Color = Color.FromArgb(regioncolor);
+			pen.Color = Color.FromArgb(255, Color.FromArgb(linecolor));
+			brush.Color = Color.FromArgb(255, Color.FromArgb(regioncolor));
 
             // An unrotated ellipse, or a circle at any angle, can use the native ellipse call;
             // otherwise the cached polygon is drawn.
@@ -154,8 +154,8 @@ namespace LineViewLib
 			int linecolor = SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : this.StrokeColor;
 			int regioncolor = SELECTED ? LVDef.COLOR_HIGHLIGHT_REGION : this.FillColor;
 
-			pen.Color = Color.FromArgb(linecolor);
-			brush.Color = Color.FromArgb(regioncolor);
+			pen.Color = Color.FromArgb(255, Color.FromArgb(linecolor));
+			brush.Color = Color.FromArgb(255, Color.FromArgb(regioncolor));
 
             // Here the effective angle is StartAngle plus the template angle.
             if (this.RX == this.RY || StartAngle + tran.angle == 0)

@@ -72,7 +72,7 @@ namespace LineViewLib
             int Px2 = LineViewCtl.CXToX(X2, view.OffsetX, view.Zoom);
             int Py2 = LineViewCtl.CYToY(Y2, view.OffsetY, view.Zoom);
 
-			pen.Color = Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_LINE : this.StrokeColor);
+			pen.Color = Color.FromArgb(255, Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_LINE : this.StrokeColor));
 
 			g.DrawLine(pen, Px1, Py1, Px2, Py2);
         }
@@ -91,7 +91,7 @@ namespace LineViewLib
             int Px2 = LineViewCtl.CXToX(xy1[0], view.OffsetX, view.Zoom);
             int Py2 = LineViewCtl.CYToY(xy1[1], view.OffsetY, view.Zoom);
 
-			pen.Color = Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_LINE : this.StrokeColor);
+			pen.Color = Color.FromArgb(255, Color.FromArgb(SELECTED? LVDef.COLOR_HIGHLIGHT_LINE : this.StrokeColor));
 
 			g.DrawLine(pen, Px1, Py1, Px2, Py2);
         }

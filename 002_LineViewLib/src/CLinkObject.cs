@@ -38,6 +38,14 @@ namespace LineViewLib
 			m_tran = tran;
 		}
 
+		/// <summary>
+		/// The same link with the transform given by its parts, in TransParams' order.
+		/// </summary>
+		public CLinkObject(int metaId, int angle, double scale, double dx, double dy)
+			: this(metaId, new TransParams(angle, scale, dx, dy))
+		{
+		}
+
 		public int MetaID
 		{
 			get { return m_MetaID; }
@@ -114,6 +122,15 @@ namespace LineViewLib
         public override Rectangle GetBounds(MapView view)
         {
             return LineViewCtl.CRectDToRect(this.GetBorderRectD(), view);
+        }
+
+        public override RectangleD GetBorderRectD()
+        {
+            // The linker's bounds under this link's transform, computed once and cached like
+            // CPolygon's; with no linker they stay Empty.
+            if (m_border.IsEmpty && m_linker != null)
+                m_border = m_linker.Clone(m_tran).GetBorderRectD();
+            return m_border;
         }
 
 

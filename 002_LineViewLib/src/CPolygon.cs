@@ -70,10 +70,10 @@ namespace LineViewLib
             if (!GetBorderRectD().IntersectsWith(canvas.rcd)) return;
             Point[] points=LineViewCtl.CPointsToPoints(Points, view);
 
-            pen.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor );
-            brush.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_REGION : FillColor);
+            pen.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor ));
+            brush.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_REGION : FillColor));
             // Fill is painted before the outline so the border stays visible on top.
             if(FillColor >= 0) g.FillPolygon(brush, points);
             if(StrokeColor >= 0) g.DrawPolygon(pen, points);
@@ -84,10 +84,10 @@ namespace LineViewLib
         {
             Point[] points=LineViewCtl.CPointsToPoints(Points, view, tran);
 
-            pen.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor );
-            brush.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_REGION : FillColor);
+            pen.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor ));
+            brush.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_REGION : FillColor));
             if(FillColor >= 0) g.FillPolygon(brush, points);
             if(StrokeColor >= 0) g.DrawPolygon(pen, points);
         }

@@ -53,8 +53,8 @@ namespace LineViewLib
             int oldYP=LineViewCtl.CYToY(Points[1], view.OffsetY, view.Zoom);
             int newXP = 0, newYP = 0;
 
-            pen.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor );
+            pen.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor ));
         
             // Starts at the second point; each pass draws the segment from the previous screen
             // point, which is then carried forward.
@@ -80,8 +80,8 @@ namespace LineViewLib
             int oldYP=LineViewCtl.CYToY(tmpPoint[1], view.OffsetY, view.Zoom);
             int newXP = 0, newYP = 0;
 
-            pen.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor );
+            pen.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor ));
         
             for(int i = 1; i < Points.Length / 2; i++)
             {

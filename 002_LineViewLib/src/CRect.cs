@@ -118,10 +118,10 @@ namespace LineViewLib
             // Uses cached bounds of the unrotated corners to decide visibility.
             if (!GetBorderRectD().IntersectsWith(canvas.rcd)) return;
 
-            pen.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor );
-            brush.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_REGION : FillColor);
+            pen.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor ));
+            brush.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_REGION : FillColor));
             
             int x1, y1, x2, y2;
 
@@ -155,10 +155,10 @@ namespace LineViewLib
             double[] points = GetCPoints(StartAngle, tran);
             Point[] cpoints = LineViewCtl.CPointsToPoints(points, view);
 
-            pen.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor );
-            brush.Color=Color.FromArgb(SELECTED ? 
-                LVDef.COLOR_HIGHLIGHT_REGION : FillColor);
+            pen.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor ));
+            brush.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
+                LVDef.COLOR_HIGHLIGHT_REGION : FillColor));
 
             if(FillColor >= 0) g.FillPolygon(brush, cpoints);
             if(StrokeColor >= 0) g.DrawPolygon(pen, cpoints);
@@ -169,6 +169,14 @@ namespace LineViewLib
             RectangleD rect = GetBorderRectD();
             Rectangle r = LineViewCtl.CRectDToRect(rect, view);
             return r;
+        }
+        
+        public override RectangleD GetBorderRectD()
+        {
+            // The box of the two stored corners, in either order; cached like CPolygon's.
+            if(m_BorderRect.IsEmpty)
+                m_BorderRect = new RectangleD(X1, Y1, X2, Y2);
+            return m_BorderRect;
         }
         
         public override void Rotate(double x0, double y0, int angle)

@@ -96,9 +96,9 @@ namespace LineViewLib
             m_Bounds.X = x;
             m_Bounds.Y = ymin;
 
-            // The colour is an ARGB int. The default 0x00010101 has an alpha of zero, so a label
-            // left at that colour is drawn fully transparent.
-            brush.Color = Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor);
+            // The colour is an RGB int; any alpha byte is ignored, so the default 0x00010101 draws
+            // near-black.
+            brush.Color = Color.FromArgb(255, Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor));
 
             //用于旋转文字的变量
             double angle = StartAngle * Math.PI / 180;
@@ -174,7 +174,7 @@ namespace LineViewLib
                 return;
 
             m_Font = new Font("Arial", size, FONT_STYLE);
-            brush.Color = Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor);
+            brush.Color = Color.FromArgb(255, Color.FromArgb(SELECTED ? LVDef.COLOR_HIGHLIGHT_LINE : StrokeColor));
             //不旋转
             if (StartAngle + tran.angle == 0)
             {

@@ -57,6 +57,31 @@ namespace LineViewLib
 		}
 
 		/// <summary>
+		/// Creates the overview panel and its back buffer, follows the viewer's redraws and map
+		/// changes, and draws the first overview.
+		/// </summary>
+		private void Init()
+		{
+			m_NaviPanel = new NaviPanel();
+			m_NaviPanel.Location = new System.Drawing.Point(0,0);
+			m_NaviPanel.Size = new System.Drawing.Size(160,120);
+			m_NaviPanel.Paint += new System.Windows.Forms.PaintEventHandler(this.m_NaviPanel_Paint);
+			m_NaviPanel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.m_NaviPanel_MouseDown);
+			m_NaviPanel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.m_NaviPanel_MouseMove);
+			m_NaviPanel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.m_NaviPanel_MouseUp);
+			this.Controls.Add(m_NaviPanel);
+
+			m_MemBitmap = new Bitmap(m_NaviPanel.Width, m_NaviPanel.Height);
+			m_MemGraphics = Graphics.FromImage(m_MemBitmap);
+
+			m_viewer.MapRedrawed += new MapRedrawedHandler(m_viewer_MapRedrawed);
+			m_viewer.PreviewMapChanged += new PreviewMapChangedHandler(m_viewer_PreviewMapChanged);
+
+			UpdatePreviewMap();
+			UpdateView();
+		}
+
+		/// <summary>
 		/// 向图形内容发出"重绘所有图形"请求，并将结果保存到内存图像
 		/// <para>应该在map数据发生变化、或layerset->TransformMatrix做了变化后调用</para>
 		/// </summary>
@@ -137,6 +162,10 @@ namespace LineViewLib
 		{
 			this.btZoomIn = new System.Windows.Forms.Button();
 			this.btZoomOut = new System.Windows.Forms.Button();
+			this.btLeft = new System.Windows.Forms.Button();
+			this.btRight = new System.Windows.Forms.Button();
+			this.btUp = new System.Windows.Forms.Button();
+			this.btDown = new System.Windows.Forms.Button();
 			this.btZoomIn.Location = new System.Drawing.Point(136,120);
 			this.btZoomIn.Size = new System.Drawing.Size(24,20);
 			this.btZoomIn.Text = "+";
@@ -145,10 +174,30 @@ namespace LineViewLib
 			this.btZoomOut.Size = new System.Drawing.Size(24,20);	
 			this.btZoomOut.Text = "-";
 			this.btZoomOut.Click += new System.EventHandler(this.btZoomOut_Click);
+			this.btLeft.Location = new System.Drawing.Point(24,120);
+			this.btLeft.Size = new System.Drawing.Size(28,20);
+			this.btLeft.Text = "←";
+			this.btLeft.Click += new System.EventHandler(this.btLeft_Click);
+			this.btRight.Location = new System.Drawing.Point(52,120);
+			this.btRight.Size = new System.Drawing.Size(28,20);
+			this.btRight.Text = "→";
+			this.btRight.Click += new System.EventHandler(this.btRight_Click);
+			this.btUp.Location = new System.Drawing.Point(80,120);
+			this.btUp.Size = new System.Drawing.Size(28,20);
+			this.btUp.Text = "↑";
+			this.btUp.Click += new System.EventHandler(this.btUp_Click);
+			this.btDown.Location = new System.Drawing.Point(108,120);
+			this.btDown.Size = new System.Drawing.Size(28,20);
+			this.btDown.Text = "↓";
+			this.btDown.Click += new System.EventHandler(this.btDown_Click);
 
 			this.ClientSize = new System.Drawing.Size(160,143);
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {
 																		  this.btZoomOut,
+																		  this.btLeft,
+																		  this.btRight,
+																		  this.btUp,
+																		  this.btDown,
 																		  this.btZoomIn});
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -280,6 +329,17 @@ namespace LineViewLib
 			UpdateView();
 		}
 		#endregion
+
+		private void m_NaviPanel_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			// A press inside the frame starts dragging it; a press elsewhere is left to MouseUp,
+			// which recentres on it.
+			if(!m_ClippedClientRc.Contains(e.X, e.Y)) return;
+			b_PaningClientRc = true;
+			m_PointDown.X = e.X;
+			m_PointDown.Y = e.Y;
+			m_PointLast = m_PointDown;
+		}
 
 		private void m_NaviPanel_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{

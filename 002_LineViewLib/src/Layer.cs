@@ -176,7 +176,7 @@ namespace LineViewLib
                 // sees progress. A step of 0 makes the modulo throw.
                 if ((i + 1) % step == 0)
                 {
-                    pen.Color = Color.FromArgb(LVDef.COLOR_COMMON_LINE);
+                    pen.Color = Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_COMMON_LINE));
                     //绘制边框
                     gMem.DrawRectangle(pen, 0, 0, memBitmap.Width - 1, memBitmap.Height - 1);
                     gCtl.DrawImage(memBitmap, 0, 0);

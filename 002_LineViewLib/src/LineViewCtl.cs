@@ -205,14 +205,14 @@ namespace LineViewLib
         {
             //绘制地图背景
             int color = this.LayersCount > 0 ? LVDef.COLOR_BKGROUND_WHITE : LVDef.COLOR_BKGROUND_GRAY;
-            m_Brush.Color = Color.FromArgb(color);
+            m_Brush.Color = Color.FromArgb(255, Color.FromArgb(color));
             g.FillRectangle(m_Brush, 0, 0, base.Width, base.Height);
 
             //绘制地物
             m_LayerSet.Draw(g, m_Pen, m_Brush, view, canvas);
 
             //绘制边框
-            m_Pen.Color = Color.FromArgb(LVDef.COLOR_COMMON_LINE);
+            m_Pen.Color = Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_COMMON_LINE));
             g.DrawRectangle(m_Pen, canvas.rc.X, canvas.rc.Y, canvas.rc.Width - 1, canvas.rc.Height - 1);
 
         }//::~
@@ -221,7 +221,7 @@ namespace LineViewLib
         private void DrawBorder(Graphics g)
         {
             //绘制边框
-            m_Pen.Color = Color.FromArgb(LVDef.COLOR_COMMON_LINE);
+            m_Pen.Color = Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_COMMON_LINE));
             g.DrawRectangle(m_Pen, 0, 0, base.Width - 1, base.Height - 1);
         }//::~
 
@@ -229,7 +229,7 @@ namespace LineViewLib
         private void DrawBkGround(Graphics g)
         {
             int color = this.LayersCount > 0 ? LVDef.COLOR_BKGROUND_WHITE : LVDef.COLOR_BKGROUND_GRAY;
-            m_Brush.Color = Color.FromArgb(color);
+            m_Brush.Color = Color.FromArgb(255, Color.FromArgb(color));
             g.FillRectangle(m_Brush, 1, 1, base.Width - 2, base.Height - 2);
         }//::~
         #endregion
@@ -896,7 +896,7 @@ namespace LineViewLib
 
             //绘制地图背景
             int color = this.LayersCount > 0 ? LVDef.COLOR_BKGROUND_WHITE : LVDef.COLOR_BKGROUND_GRAY;
-            m_Brush.Color = Color.FromArgb(color);
+            m_Brush.Color = Color.FromArgb(255, Color.FromArgb(color));
             m_MemGraphics.FillRectangle(m_Brush, 0, 0, base.Width, base.Height);
 
             //设置绘图画布
@@ -905,7 +905,7 @@ namespace LineViewLib
             // large maps show up gradually.
             m_LayerSet.DrawByStep(m_MemGraphics, m_CtlGraphics, m_Pen, m_Brush, m_View, canvas, m_MemBitmap, m_Drawstep);
 
-            m_Pen.Color = Color.FromArgb(LVDef.COLOR_COMMON_LINE);
+            m_Pen.Color = Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_COMMON_LINE));
 
             //绘制边框
             m_MemGraphics.DrawRectangle(m_Pen, 0, 0, base.Width - 1, base.Height - 1);
@@ -973,8 +973,8 @@ namespace LineViewLib
                         m_PanBitmap = null;
                         m_PanGraphics = null;
                     }//::.. end try
-                    m_Pen.Color = Color.FromArgb(LVDef.COLOR_COMMON_LINE);
-                    m_Brush.Color = Color.FromArgb(LVDef.COLOR_BKGROUND_WHITE);
+                    m_Pen.Color = Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_COMMON_LINE));
+                    m_Brush.Color = Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_BKGROUND_WHITE));
                     m_PtLast.X = e.X;
                     m_PtLast.Y = e.Y;
                     hCursor = WinceApi.LoadCursor(IntPtr.Zero, 32649);
@@ -1222,6 +1222,40 @@ namespace LineViewLib
         #region 构造函数
         public LineViewCtl()
         {
+        }//::~
+
+        //初始化控件，应在设置控件大小之后调用
+        public void Init()
+        {
+            m_LayerSet = new LayerSet();
+            m_ViewStack = new MapViewStack();
+            m_View = MapView.Default;
+            m_Pen = new Pen(Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_COMMON_LINE)));
+            m_Brush = new SolidBrush(Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_BKGROUND_GRAY)));
+
+            //地图缓冲区和控件绘图对象
+            m_MemBitmap = new Bitmap(this.Width, this.Height);
+            m_MemGraphics = Graphics.FromImage(m_MemBitmap);
+            m_CtlGraphics = this.CreateGraphics();
+
+            //平移时使用的源矩形
+            m_SrcRect = new Rectangle(1, 1, this.Width - 2, this.Height - 2);
+
+            CONTROLHEIGHT = this.Height;
+            CLIENTRECT = this.ClientRectangle;
+
+            //绘制空白地图
+            DrawBkGround(m_MemGraphics);
+            DrawBorder(m_MemGraphics);
+
+            this.MouseDown += new MouseEventHandler(LineViewCtl_MouseDown);
+            this.MouseMove += new MouseEventHandler(LineViewCtl_MouseMove);
+            this.MouseUp += new MouseEventHandler(LineViewCtl_MouseUp);
+            this.MapObjectUp += new MapObjectEventHandler(LineViewCtl_MapObjectUp);
+            this.MapObjectDbClk += new MapObjectEventHandler(LineViewCtl_MapObjectDbClk);
+            this.NothingCaptured += new NothingCapturedEventHandler(LineViewCtl_NothingCaptured);
+
+            m_bInitialized = true;
         }//::~
         #endregion
     }//::class LineViewCtl
