@@ -154,7 +154,7 @@ namespace LineView.Tests
 				Ui.Drag(viewer, new Point(60, 80), new Point(140, 160));
 
 				Assert.Equal(zoom * 2.5, viewer.Zoom, 9);
-				Assert.Equal(cx, viewer.ClientRectD.CenterX, 0);
+				Assert.Equal(cx, viewer.ClientRectD.CenterX, 1 / viewer.Zoom);
 			}
 		}
 
