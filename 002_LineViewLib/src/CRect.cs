@@ -132,10 +132,10 @@ namespace LineViewLib
                 x2=LineViewCtl.CXToX(X2, view.OffsetX, view.Zoom);
                 y2=LineViewCtl.CYToY(Y2, view.OffsetY, view.Zoom);
             
-                // Width and height are computed from the corners as given and are not normalised
-                // to be positive.
-                if(FillColor >= 0) g.FillRectangle(brush, x1, y1, x2 - x1, y2- y1);
-                if(StrokeColor >= 0) g.DrawRectangle(pen, x1, y1, x2 - x1, y2- y1);
+                // Normalised to a positive width and height, so the corners may come in either
+                // order; GDI+ draws nothing for a negative size.
+                if(FillColor >= 0) g.FillRectangle(brush, Math.Min(x1, x2), Math.Min(y1, y2), Math.Abs(x2 - x1), Math.Abs(y2- y1));
+                if(StrokeColor >= 0) g.DrawRectangle(pen, Math.Min(x1, x2), Math.Min(y1, y2), Math.Abs(x2 - x1), Math.Abs(y2- y1));
             }
             else
             {

@@ -157,6 +157,8 @@ namespace LineView.Tests
 			Assert.Equal(2, ((CCircle)layer[2]).R);
 			Assert.Equal(2, ((CComplexObject)layer[3]).Count);
 			Assert.True(layer[4].GetBorderRectD() == new RectangleD(20, 40, 30, 50));
+			System.Drawing.Point centre = Ui.ScreenOf(viewer, 25, 45);
+			Assert.Equal(System.Drawing.Color.FromArgb(0xD0, 0xD0, 0xD0).ToArgb(), viewer.MemoryBitmap.GetPixel(centre.X, centre.Y).ToArgb());
 			Layer atLayer;
 			Assert.Same(layer[4], viewer.GetMapObject(0, 0, 25, 45, out atLayer));
 		}
