@@ -1230,8 +1230,8 @@ namespace LineViewLib
             m_LayerSet = new LayerSet();
             m_ViewStack = new MapViewStack();
             m_View = MapView.Default;
-            m_Pen = new Pen(Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_COMMON_LINE)));
-            m_Brush = new SolidBrush(Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_BKGROUND_GRAY)));
+            m_Pen = new Pen(Color.Black);
+            m_Brush = new SolidBrush(Color.Gray);
 
             //地图缓冲区和控件绘图对象
             m_MemBitmap = new Bitmap(this.Width, this.Height);

@@ -26,7 +26,7 @@ namespace LineView.Tests
 				TextBox name = Ui.Field<TextBox>(dlg, "tbName");
 				CheckBox visible = Ui.Field<CheckBox>(dlg, "cbVisible");
 
-				Assert.Equal(1, tree.Nodes.Count);
+				Assert.Single(tree.Nodes);
 				Assert.Equal("子文件夹", tree.Nodes[0].Text);
 				TreeNode group = Expand(dlg, tree.Nodes[0]);
 				Assert.Equal("图层组A", group.Text);
