@@ -134,8 +134,9 @@ namespace LineViewLib
             
                 // Normalised to a positive width and height, so the corners may come in either
                 // order; GDI+ draws nothing for a negative size.
-                if(FillColor >= 0) g.FillRectangle(brush, Math.Min(x1, x2), Math.Min(y1, y2), Math.Abs(x2 - x1), Math.Abs(y2- y1));
-                if(StrokeColor >= 0) g.DrawRectangle(pen, Math.Min(x1, x2), Math.Min(y1, y2), Math.Abs(x2 - x1), Math.Abs(y2- y1));
+                int left = Math.Min(x1, x2), top = Math.Min(y1, y2), w = Math.Abs(x2 - x1), h = Math.Abs(y2 - y1);
+                if(FillColor >= 0) g.FillRectangle(brush, left, top, w, h);
+                if(StrokeColor >= 0) g.DrawRectangle(pen, left, top, w, h);
             }
             else
             {
