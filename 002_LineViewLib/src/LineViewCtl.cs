@@ -579,15 +579,15 @@ namespace LineViewLib
         }
 
         //调整到矩形框内
-        public void ZoomToRect(int x1, int y1, int x2, int y2)
+        public bool ZoomToRect(int x1, int y1, int x2, int y2)
         {
             if (this.LayersCount <= 0)
-                return;
+                return false;
 
             // A drag shorter than 25 pixels on both axes counts as a click and leaves the view
             // unchanged.
             if (Math.Abs(x1 - x2) < 25 && Math.Abs(y1 - y2) < 25)
-                return;
+                return false;
 
             double factor = 1;
             // The drag direction chooses the action. Right-to-left and upward goes back one view,
@@ -599,7 +599,7 @@ namespace LineViewLib
                 if (y2 >= y1)
                 {
                     this.GotoPreviousView();
-                    return;
+                    return false;
                 }
                 // For zooming out the factor is the share of the control that the box covers,
                 // never below 0.4. A 200x100 box in an 800x600 control gives max(0.25, 0.17),
@@ -612,7 +612,7 @@ namespace LineViewLib
                 if (y2 <= y1)
                 {
                     this.GotoNextView();
-                    return;
+                    return false;
                 }
                 // For zooming in the box is stretched to fill the control, limited to 2.5 times. A
                 // 200x100 box in 800x600 gives min(4, 6), which is cut to 2.5.
@@ -623,6 +623,7 @@ namespace LineViewLib
             // The box centre is turned into map coordinates with the old zoom, and only then is
             // the new zoom applied around it.
             SetCenter((x1 + x2) / 2, (y1 + y2) / 2, m_View.Zoom * factor);
+            return true;
         }//::~
 
         //使指定的矩形框充满整个视图
@@ -1078,8 +1079,10 @@ namespace LineViewLib
                     WinceApi.DrawFocusRect(DC, ref m_FocusRect);
                     WinceApi.ReleaseDC(m_CtlHandle, DC);
 
-                    ZoomToRect(m_PtDown.X, m_PtDown.Y, e.X, e.Y);
-                    PushCurrentView();
+                    // Only a zoom or recentre adds a view; a move through the history or a
+                    // drag too short to act pushes nothing.
+                    if (ZoomToRect(m_PtDown.X, m_PtDown.Y, e.X, e.Y))
+                        PushCurrentView();
                     break;
 
                 case LVTool.SetCenter:

@@ -141,7 +141,7 @@ namespace LineView.Tests
 		}
 
 		[Fact]
-		public void RectTool_DragDownRightZoomsIntoTheBox()
+		public void RectTool_DragDownRightZoomsIntoTheBoxAndHistoryDragsPushNothing()
 		{
 			using (MainFrm frm = new MainFrm())
 			{
@@ -155,6 +155,14 @@ namespace LineView.Tests
 
 				Assert.Equal(zoom * 2.5, viewer.Zoom, 9);
 				Assert.Equal(cx, viewer.ClientRectD.CenterX, 1 / viewer.Zoom);
+
+				// Moves through the history push nothing: previous, next, previous again.
+				Ui.Drag(viewer, new Point(140, 80), new Point(60, 160));
+				Assert.Equal(zoom, viewer.Zoom, 9);
+				Ui.Drag(viewer, new Point(60, 160), new Point(140, 80));
+				Assert.Equal(zoom * 2.5, viewer.Zoom, 9);
+				Ui.Drag(viewer, new Point(140, 80), new Point(60, 160));
+				Assert.Equal(zoom, viewer.Zoom, 9);
 			}
 		}
 
