@@ -52,9 +52,11 @@ namespace GisCtlDemo2
 			InitializeComponent();
 
 			// The viewer is built in code after InitializeComponent, sized to the whole form and
-			// initialised before it is parented to the form.
+			// initialised before it is parented to the form; docked, it then fills the client area
+			// and follows the window.
 			m_LineViewer = new LineViewCtl();
 			m_LineViewer.Bounds = new Rectangle(0,0,this.Width,this.Height);
+			m_LineViewer.Dock = DockStyle.Fill;
 			m_LineViewer.Init();
 			m_LineViewer.Parent = this;
 			m_LineViewer.MapObjectDbClk += new LineViewLib.MapObjectEventHandler(this.m_LineViewer_MapObjectDbClk);
@@ -290,6 +292,7 @@ namespace GisCtlDemo2
 		{
 			AboutDlg dlg = new AboutDlg();
 			dlg.ShowDialog();
+			dlg.Dispose();
 		}
 
 		private void mnDrawDemo_Click(object sender, System.EventArgs e)
@@ -389,12 +392,14 @@ namespace GisCtlDemo2
 		{
 			LVLayerDlg dlg = new LVLayerDlg(m_LineViewer);
 			dlg.ShowDialog();
+			dlg.Dispose();
 		}
 
 		private void mnOptionsDlg_Click(object sender, System.EventArgs e)
 		{
 			LVOptionDlg dlg = new LVOptionDlg(m_LineViewer);
 			dlg.ShowDialog();
+			dlg.Dispose();
 		}
 
 		/// <summary>

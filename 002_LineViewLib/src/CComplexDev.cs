@@ -143,11 +143,12 @@ namespace LineViewLib
         public override void Serialize(BinaryWriter bw)
         {
             // On disk the record is the type tag, the logic id, the device type, a length-prefixed
-            // name, then the child objects; Deserialize reads the same order without the tag.
+            // name, then the child objects; Deserialize reads the same order without the tag. A
+            // name never set is written empty.
             bw.Write((int)this.MAPOBJECT_TYPE);
             bw.Write(LogicId);
             bw.Write(this.m_Devtype);
-            bw.Write(m_Name);
+            bw.Write(m_Name == null ? string.Empty : m_Name);
 			m_Objects.Serialize(bw);
         }
 

@@ -11,16 +11,17 @@ namespace LineViewLib
     {
         #region 对象属性
         /// <summary>
-        /// Width and Height are stored as semi-axes, so setting Width 30 stores RX 15.
+        /// Width and Height are stored as semi-axes, so setting Width 30 stores RX 15. Setting
+        /// either drops the cached polygon.
         /// </summary>
         public double Width
         {
-            set { RX = value / 2; }
+            set { RX = value / 2; m_points = null; }
             get { return RX * 2; }
         }
         public double Height
         {
-            set { RY = value / 2; }
+            set { RY = value / 2; m_points = null; }
             get { return RY * 2; }
         }
         public double RX = 10, RY = 10;
@@ -86,12 +87,11 @@ namespace LineViewLib
 
 		public override RectangleD GetBorderRectD()
 		{
-			// This is the rotated bounding box. Because cos and sin are not taken as absolute
-			// values, angles beyond 90 degrees can shrink dx or dy; at 0 degrees it reduces to RX
-			// by RY.
+			// This is the rotated bounding box. Cos and sin are taken as absolute values, so it
+			// holds at any angle, negative ones too; at 0 degrees it reduces to RX by RY.
 			double angle = (double)StartAngle * Math.PI / 180;
-			double dx = RX * Math.Cos(angle) + RY * Math.Sin(angle);
-			double dy = RX * Math.Sin(angle) + RY * Math.Cos(angle);
+			double dx = RX * Math.Abs(Math.Cos(angle)) + RY * Math.Abs(Math.Sin(angle));
+			double dy = RX * Math.Abs(Math.Sin(angle)) + RY * Math.Abs(Math.Cos(angle));
 			return new RectangleD(CenterX - dx, CenterY - dy, CenterX + dx, CenterY + dy);
         }
 
@@ -168,10 +168,10 @@ namespace LineViewLib
             else
             {
 				// No cache is used here because the angle depends on the caller's transform.
-				double[] points = GetCPoints(StartAngle + tran.angle);
-                // These points come from the untransformed centre and radii; only the angle of
-                // tran enters them.
-                Point[] ps = LineViewCtl.CPointsToPoints(points, view);
+				double[] points = GetCPoints(StartAngle);
+                // The points turn with StartAngle about the own centre; tran then rotates, scales
+                // and moves them, as the circle branch moves the centre.
+                Point[] ps = LineViewCtl.CPointsToPoints(points, view, tran);
 				if (FillColor >= 0)
 					g.FillPolygon(brush, ps);
 				if (StrokeColor >= 0)

@@ -141,6 +141,7 @@ namespace LineViewLib
         public override void Rotate(double x0, double y0, int angle)
         {
             m_tran.angle += angle;		
+            m_border = RectangleD.Empty;
         }
 
         /// <summary>
@@ -152,6 +153,7 @@ namespace LineViewLib
             m_tran.dx += dx;
             m_tran.dy += dy;
             m_tran.scale *= zoom;
+            m_border = RectangleD.Empty;
         }
 
         public override bool BeCaptured(int x, int y, double Cx, double Cy,double error, MapView view)
@@ -214,13 +216,17 @@ namespace LineViewLib
 
 		public override MapObject Clone()
 		{
-			// The copy shares the same template and meta id lookup source but copies the
-			// transform.
-			return new CLinkObject(m_linker, m_tran);
+			// The copy shares the same template and meta id, so it is saved and reloaded with its
+			// template, but copies the transform.
+			CLinkObject link = new CLinkObject(m_linker, m_tran);
+			link.m_MetaID = m_MetaID;
+			return link;
 		}
 		public override MapObject Clone(TransParams tran)
 		{
-			return new CLinkObject(m_linker, m_tran * tran);
+			CLinkObject link = new CLinkObject(m_linker, m_tran * tran);
+			link.m_MetaID = m_MetaID;
+			return link;
 		}
 	}
 
@@ -315,13 +321,16 @@ namespace LineViewLib
 
 		public override MapObject Clone()
 		{
-			// Like the complex device, a copy gets logic id 0. The meta id is not passed, so the
-			// copy keeps its default of -1.
-			return new CLinkDev(0, m_Devtype, m_linker, m_tran);
+			// Like the complex device, a copy gets logic id 0; it keeps the meta id.
+			CLinkDev dev = new CLinkDev(0, m_Devtype, m_linker, m_tran);
+			dev.m_MetaID = m_MetaID;
+			return dev;
 		}
 		public override MapObject Clone(TransParams tran)
 		{
-			return new CLinkDev(0, m_Devtype, m_linker, m_tran * tran);
+			CLinkDev dev = new CLinkDev(0, m_Devtype, m_linker, m_tran * tran);
+			dev.m_MetaID = m_MetaID;
+			return dev;
 		}
 	}
 }

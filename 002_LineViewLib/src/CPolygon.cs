@@ -100,7 +100,7 @@ namespace LineViewLib
         public override RectangleD GetBorderRectD()
         {
             // Bounds are computed once and cached; Rotate, Transform and Deserialize change Points
-            // without resetting this cache, so the bounds stay as first computed.
+            // and reset this cache, so the bounds follow them.
             if(m_BorderRect.IsEmpty)
                 m_BorderRect = MapHelper.GetBorderRectD(Points);
             return m_BorderRect;
@@ -116,6 +116,7 @@ namespace LineViewLib
                 Points[i]=newPoint[0];
                 Points[i+1]=newPoint[1];
             }
+            m_BorderRect = RectangleD.Empty;
         }
 
         public override void Transform(double dx, double dy, double zoom)
@@ -125,6 +126,7 @@ namespace LineViewLib
                 Points[i]=MapHelper.Transform(Points[i], dx, zoom);
                 Points[i+1]=MapHelper.Transform(Points[i+1], dy, zoom);
             }
+            m_BorderRect = RectangleD.Empty;
         }
         
         public override bool BeCaptured(int x, int y, 
@@ -160,6 +162,7 @@ namespace LineViewLib
                 Points=ArrayFactory.GetDoubles(num*2);
                 for(int i=0; i<num*2; i++) Points[i]=br.ReadDouble();
 
+                m_BorderRect = RectangleD.Empty;
                 return true;
             }
             catch (System.Exception e)

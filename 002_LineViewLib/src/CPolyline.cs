@@ -103,8 +103,7 @@ namespace LineViewLib
         
         public override RectangleD GetBorderRectD()
         {
-            // Cached on first use; later changes to Points through Rotate, Transform or
-            // Deserialize do not reset it.
+            // Cached on first use; Rotate, Transform and Deserialize change Points and reset it.
             if(m_BorderRect.IsEmpty)
                 m_BorderRect = MapHelper.GetBorderRectD(Points);
             return m_BorderRect;
@@ -120,6 +119,7 @@ namespace LineViewLib
                 Points[i]=newPoint[0];
                 Points[i+1]=newPoint[1];
             }
+            m_BorderRect = RectangleD.Empty;
         }
 
         public override void Transform(double dx, double dy, double zoom)
@@ -129,6 +129,7 @@ namespace LineViewLib
                 Points[i]=MapHelper.Transform(Points[i], dx, zoom);
                 Points[i+1]=MapHelper.Transform(Points[i+1], dy, zoom);
             }
+            m_BorderRect = RectangleD.Empty;
         }
 
         public override bool BeCaptured(int x, int y, 
@@ -163,6 +164,7 @@ namespace LineViewLib
                 Points=ArrayFactory.GetDoubles(num*2);
                 for(int i=0; i<num*2; i++) Points[i]=br.ReadDouble();
                 
+                m_BorderRect = RectangleD.Empty;
                 return true;
             }
             catch (System.Exception e)

@@ -115,7 +115,7 @@ namespace LineViewLib
         public override void Draw(Graphics g, Pen pen, SolidBrush brush, 
             MapView view, Canvas canvas)
         {
-            // Uses cached bounds of the unrotated corners to decide visibility.
+            // Uses the cached bounds of the rotated corners to decide visibility.
             if (!GetBorderRectD().IntersectsWith(canvas.rcd)) return;
 
             pen.Color=Color.FromArgb(255, Color.FromArgb(SELECTED ? 
@@ -174,9 +174,10 @@ namespace LineViewLib
         
         public override RectangleD GetBorderRectD()
         {
-            // The box of the two stored corners, in either order; cached like CPolygon's.
+            // The box of the four corners as turned by StartAngle, so at 0 that of the two stored
+            // corners in either order; cached like CPolygon's.
             if(m_BorderRect.IsEmpty)
-                m_BorderRect = new RectangleD(X1, Y1, X2, Y2);
+                m_BorderRect = MapHelper.GetBorderRectD(GetCPoints(StartAngle));
             return m_BorderRect;
         }
         
@@ -199,7 +200,7 @@ namespace LineViewLib
             // Wrapped to below 360 in magnitude; a negative sum stays negative, e.g. 30 + -90
             // gives -60.
             StartAngle = (StartAngle + angle) % 360;
-
+            m_BorderRect = RectangleD.Empty;
         }
 
         public override void Transform(double dx, double dy, double zoom)
@@ -208,6 +209,7 @@ namespace LineViewLib
             Y1=MapHelper.Transform(Y1, dy, zoom);
             X2=MapHelper.Transform(X2, dx, zoom);
             Y2=MapHelper.Transform(Y2, dy, zoom);
+            m_BorderRect = RectangleD.Empty;
         }
         
         public override bool BeCaptured(int x, int y, 
@@ -269,12 +271,12 @@ namespace LineViewLib
         
         public override MapObject Clone(TransParams tran)
         {
-            // Only the two stored corners are transformed, and StartAngle is copied unchanged, so
-            // any rotation in tran is not added to the angle.
-            double[] NewStart = MapHelper.Transform(X1, Y1, tran);
-            double[] NewEnd = MapHelper.Transform(X2, Y2, tran);
-            CRect clone = new CRect(NewStart[0], NewStart[1], NewEnd[0], NewEnd[1],
-                StartAngle, StrokeColor, FillColor);
+            // As in the transformed Draw, the centre is transformed, the size scaled and the
+            // rotation in tran added to StartAngle; the corners are laid out around the new centre.
+            double[] center = MapHelper.Transform(CenterX, CenterY, tran);
+            double dx = Width * tran.scale / 2, dy = Height * tran.scale / 2;
+            CRect clone = new CRect(center[0] - dx, center[1] - dy, center[0] + dx, center[1] + dy,
+                StartAngle + tran.angle, StrokeColor, FillColor);
             return clone;
         }
 

@@ -85,8 +85,9 @@ namespace LineViewLib
             bw.Write((int)MAPOBJECT_TYPE);
             bw.Write(LogicId);
             bw.Write(m_Devtype);
-            // BinaryWriter writes the string with a length prefix, which ReadString reads back.
-            bw.Write(m_Name);
+            // BinaryWriter writes the string with a length prefix, which ReadString reads back; a
+            // name never set is written empty.
+            bw.Write(m_Name == null ? string.Empty : m_Name);
             // The inner object writes its own type tag, so loading can rebuild the right shape.
             m_object.Serialize(bw);
         }

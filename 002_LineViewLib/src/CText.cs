@@ -83,9 +83,12 @@ namespace LineViewLib
         public override void Draw(Graphics g, Pen pen, SolidBrush brush, MapView view, Canvas canvas)
         {
             // Whole-label cull in map units. It is done before any font is built, so labels far
-            // off screen cost no GDI+ objects.
+            // off screen cost no GDI+ objects; the saved box is emptied, as nothing is shown.
             if (!this.GetBorderRectD().IntersectsWith(canvas.rcd))
+            {
+                m_Bounds = Rectangle.Empty;
                 return;
+            }
 
             float size = (float)(FONT_SIZE * view.Zoom);
             int x = LineViewCtl.CXToX(X, view.OffsetX, view.Zoom);
@@ -326,10 +329,10 @@ namespace LineViewLib
             double ymin = System.Math.Min(y1, y2);
             double ymax = System.Math.Max(y1, y2);
 
-            // The angle is not combined with tran.angle, so the clone keeps its own StartAngle.
+            // The angle is combined with tran.angle, so the clone reads as the transformed draw.
             double size = FONT_SIZE * tran.scale;
 
-            CText ct = new CText(Text, x, ymin, ymax, size, FONT_STYLE, StrokeColor, StartAngle);
+            CText ct = new CText(Text, x, ymin, ymax, size, FONT_STYLE, StrokeColor, StartAngle + tran.angle);
             return ct;
         }
         #endregion

@@ -7,7 +7,8 @@ namespace LineViewLib
 {
     /// <summary>
     /// Ordered list of layers that also caches the union of their border rectangles. Add, Insert,
-    /// Remove, RemoveAt and Clear reset the cache, so the next GetBorderRectD rebuilds it.
+    /// Remove, RemoveAt, Clear, Rotate and Transform reset the cache, so the next GetBorderRectD
+    /// rebuilds it.
     /// </summary>
     public class ILayerCollection
     {
@@ -156,11 +157,13 @@ namespace LineViewLib
         {
             for(int i=0; i<Count; i++)
                 this[i].Rotate(x0,y0,angle);
+            m_BorderRect = RectangleD.Empty;
         }
         public void Transform(double dx, double dy, double zoom)
         {
             for(int i=0; i<Count; i++)
                 this[i].Transform(dx,dy,zoom);
+            m_BorderRect = RectangleD.Empty;
         }
 
         /// <summary>

@@ -18,31 +18,37 @@ namespace LineViewLib
 		{
 			FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
 			BinaryWriter bw = new BinaryWriter(fs, Encoding.Unicode);					
-			//版本信息标签
-			bw.Write(0x4C564600);//Version Label
-			bw.Write(LVDef.LVFILE_VERSION);
-			//视图区箱Box和VIEWBOX标签
-
-			if(!viewbox.IsEmpty)
+			try
 			{
-				bw.Write(0x56420000);
-				bw.Write(viewbox.XMIN);
-				bw.Write(viewbox.YMIN);
-				bw.Write(viewbox.XMAX);
-				bw.Write(viewbox.YMAX); 
-			}
+				//版本信息标签
+				bw.Write(0x4C564600);//Version Label
+				bw.Write(LVDef.LVFILE_VERSION);
+				//视图区箱Box和VIEWBOX标签
 
-			//元数据
-			if(LineViewCtl.METALIB != null)
+				if(!viewbox.IsEmpty)
+				{
+					bw.Write(0x56420000);
+					bw.Write(viewbox.XMIN);
+					bw.Write(viewbox.YMIN);
+					bw.Write(viewbox.XMAX);
+					bw.Write(viewbox.YMAX); 
+				}
+
+				//元数据
+				if(LineViewCtl.METALIB != null)
+				{
+					bw.Write(0x4D4C0000);
+					LineViewCtl.METALIB.Serialize(bw);
+				}
+
+				bw.Write(0x4C530000);
+				layerset.Serialize(bw);
+				bw.Write(0x454E4400);
+			}
+			finally
 			{
-				bw.Write(0x4D4C0000);
-				LineViewCtl.METALIB.Serialize(bw);
+				bw.Close();
 			}
-
-			bw.Write(0x4C530000);
-			layerset.Serialize(bw);
-			bw.Write(0x454E4400);
-			bw.Close();
 		}
 
 		/// <summary>

@@ -90,7 +90,8 @@ namespace LineViewLib
 			if(m_viewer != null)
 			{
 				// The preview is drawn at the back buffer's size, so m_MemBitmap must already
-				// exist and DrawImage at 0,0 covers it fully.
+				// exist and DrawImage at 0,0 covers it fully. The old preview is released.
+				if(m_PreviewMap != null) m_PreviewMap.Dispose();
 				m_PreviewMap = m_viewer.DrawPreviewMap(new Rectangle(0,0,m_MemBitmap.Width,m_MemBitmap.Height), out m_NaviView);
 				// Setting the old frame to the whole panel makes the union in UpdateView
 				// invalidate the entire panel.
@@ -110,6 +111,8 @@ namespace LineViewLib
 			// The old frame is kept so the repaint union covers both the erased frame and the new
 			// one.
 			Rectangle oldClippedClientRc = m_ClippedClientRc;
+			// A pen left by UpdateClippedClientRc is released before this one replaces it.
+			if(m_Pen != null) m_Pen.Dispose();
 			m_Pen = new Pen(m_ClientRcColor);
 			if(m_viewer.LayersCount > 0)
 			{

@@ -474,30 +474,39 @@ namespace LineViewLib
             errorMsg = null;
             string fileextern = System.IO.Path.GetExtension(filename);
             bool ret = true; ;
-            switch (fileextern.ToLower())
+            // A file that cannot be written returns false with the reason instead of throwing.
+            try
             {
-                case ".lvf":
-                    LVFileIO.SaveFile(filename, m_LayerSet, m_ViewBox);
-                    ret = true;
+                switch (fileextern.ToLower())
+                {
+                    case ".lvf":
+                        LVFileIO.SaveFile(filename, m_LayerSet, m_ViewBox);
+                        ret = true;
 
-                    break;
-                case ".mif":
-                    MIFileIO.SaveFile(filename, m_LayerSet, m_ViewBox);
-                    ret = true;
+                        break;
+                    case ".mif":
+                        MIFileIO.SaveFile(filename, m_LayerSet, m_ViewBox);
+                        ret = true;
 
-                    break;
-                default:
-                    // An unknown extension is still saved, in lvf format beside the file, and
-                    // false is returned so the caller can report the name change written into
-                    // errorMsg.
-                    string filenamelvf = System.IO.Path.ChangeExtension(filename, ".lvf");
-                    errorMsg = string.Format("不支持的扩展名:{0}，将保存为lvf地图类型:{1}", fileextern, filenamelvf);
-                    LVFileIO.SaveFile(filenamelvf, m_LayerSet, m_ViewBox);
-                    ret = false;
+                        break;
+                    default:
+                        // An unknown extension is still saved, in lvf format beside the file, and
+                        // false is returned so the caller can report the name change written into
+                        // errorMsg.
+                        string filenamelvf = System.IO.Path.ChangeExtension(filename, ".lvf");
+                        errorMsg = string.Format("不支持的扩展名:{0}，将保存为lvf地图类型:{1}", fileextern, filenamelvf);
+                        LVFileIO.SaveFile(filenamelvf, m_LayerSet, m_ViewBox);
+                        ret = false;
 
-                    break;
+                        break;
 
-            }//::.switch
+                }//::.switch
+            }
+            catch (Exception e)
+            {
+                errorMsg = e.Message;
+                ret = false;
+            }
 
             return ret;
 
@@ -825,6 +834,7 @@ namespace LineViewLib
             Bitmap bitmap = new Bitmap(destRect.Width, destRect.Height);
             Graphics naviGraphics = Graphics.FromImage(bitmap);
             DrawMap(naviGraphics, naviView, canvas);
+            naviGraphics.Dispose();
             return bitmap;
         }//::~
         #endregion
@@ -847,10 +857,13 @@ namespace LineViewLib
         public void UpdateMap(Rectangle rc)
         {
             RectangleD rcD = RectToCRectD(rc, this.OffsetX, this.OffsetY, this.Zoom);
-            Canvas canvas = new Canvas(rc, rcD);
+            // The canvas keeps the whole control, so the frame lands on the control's edge, and the
+            // memory bitmap is clipped to rc, so the map outside it stays as drawn.
+            Canvas canvas = new Canvas(this.ClientRectangle, rcD);
+            m_MemGraphics.SetClip(rc);
             DrawMap(m_MemGraphics, m_View, canvas);
-            // Only the area rc is copied to the screen, although the whole memory bitmap is drawn
-            // with the canvas set to rc.
+            m_MemGraphics.ResetClip();
+            // Only the area rc is copied to the screen.
             m_CtlGraphics.DrawImage(m_MemBitmap, rc, rc, GraphicsUnit.Pixel);
 
             if (MapRedrawed != null)
@@ -1204,9 +1217,12 @@ namespace LineViewLib
             DrawBorder(g);
 
             //重设地图缓冲区
+            m_MemGraphics.Dispose();
+            m_MemBitmap.Dispose();
             m_MemBitmap = bitmap;
             m_MemGraphics = g;
             //重建控件绘图对象
+            m_CtlGraphics.Dispose();
             m_CtlGraphics = this.CreateGraphics();
 
             //平移时使用的源矩形
@@ -1218,6 +1234,8 @@ namespace LineViewLib
             CONTROLHEIGHT = this.Height;
             CLIENTRECT = this.ClientRectangle;
 
+            // The whole control shows the new buffer, not only the part a larger size uncovers.
+            this.Invalidate();
             base.OnResize(e);
         }//::~
         #endregion

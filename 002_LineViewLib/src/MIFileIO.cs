@@ -17,14 +17,23 @@ namespace LineViewLib
 		{
 			// Clears the layer set and loads everything into one new layer named after the file.
 			// Any exception returns false with its message, but objects parsed before the failure
-			// stay in the layer.
+			// stay in the layer. A file that cannot be opened leaves the layer set as it was.
 			errorMsg=null;
 			viewbox = RectangleD.Empty;
+			StreamReader sr;
+			try
+			{
+				sr = new StreamReader(filename, Encoding.Default, true);
+			}
+			catch(Exception e)
+			{
+				errorMsg = e.Message;
+				return false;
+			}
 			layerset.Clear();
 			Layer lyr = new Layer();
 			layerset.Add(lyr);
 			lyr.Name = Path.GetFileNameWithoutExtension(filename);
-			StreamReader sr = new StreamReader(filename, Encoding.Default, true);
 			string line;
 			// Splitting on a single space turns repeated spaces into empty tokens, so fields must
 			// be separated by exactly one space.
@@ -132,12 +141,21 @@ namespace LineViewLib
 		public static void SaveFile(string filename, LayerSet layerset, RectangleD viewbox)
 		{
 			StreamWriter sw = new StreamWriter(filename, false, Encoding.Default);
-			sw.WriteLine(@"Version 300");
-			sw.WriteLine(@"Charset ""WindowsCyrillic""");
-			sw.WriteLine(@"Delimiter "",""");
-			sw.WriteLine(@"CoordSys Earth Projection 1, 0");
-			SaveLayerSet(sw, layerset);
-			sw.Close();
+			try
+			{
+				sw.WriteLine(@"Version 300");
+				sw.WriteLine(@"Charset ""WindowsCyrillic""");
+				sw.WriteLine(@"Delimiter "",""");
+				sw.WriteLine(@"CoordSys Earth Projection 1, 0");
+				// The objects follow an empty column list and the Data line, as the format asks.
+				sw.WriteLine(@"Columns 0");
+				sw.WriteLine(@"Data");
+				SaveLayerSet(sw, layerset);
+			}
+			finally
+			{
+				sw.Close();
+			}
 		}
 		private static void SaveLayerSet(StreamWriter sw, LayerSet layerset)
 		{

@@ -266,8 +266,8 @@ namespace LineViewLib
 		//坐标点是否在矩形中
 		public static bool PointInRect(int x,int y,Rectangle rc)
 		{
-			Region rgn=new Region(rc);
-			return rgn.IsVisible(x,y);
+			using(Region rgn=new Region(rc))
+				return rgn.IsVisible(x,y);
 		}
 
 		//cPoint is in cRectD
@@ -385,12 +385,14 @@ namespace LineViewLib
 				{ continue; }
 				else
 				{
-					if(vx1+(y-vy1)*(vx2-vx1)/(vy2-vy1)>x)
-						RayCount++;
 					// Taking one back at the end vertex stops a vertex shared by two edges from
-					// being counted twice.
-					if(vy2==y)
-						RayCount--;
+					// being counted twice; only a counted crossing is taken back.
+					if(vx1+(y-vy1)*(vx2-vx1)/(vy2-vy1)>x)
+					{
+						RayCount++;
+						if(vy2==y)
+							RayCount--;
+					}
 				}
 			}
 

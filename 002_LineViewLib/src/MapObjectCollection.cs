@@ -7,7 +7,7 @@ namespace LineViewLib
 {
     /// <summary>
     /// Ordered list of map objects with a cached union of their bounds. Every add, insert or remove
-    /// resets the cache.
+    /// resets the cache, and so do Rotate and Transform.
     /// </summary>
     public class MapObjectCollection 
     {
@@ -137,11 +137,13 @@ namespace LineViewLib
         {
             for(int i=0; i<Count; i++)
                 this[i].Rotate(x0,y0,angle);
+            m_BorderRect = RectangleD.Empty;
         }
         public void Transform(double dx, double dy, double zoom)
         {
             for(int i=0; i<Count; i++)
                 this[i].Transform(dx,dy,zoom);
+            m_BorderRect = RectangleD.Empty;
         }
         /// <summary>
         /// Returns on the first object hit. Unlike layers, there is no capturable check.
@@ -182,7 +184,7 @@ namespace LineViewLib
                 errorMsg = "Exception in Deserializing MapObjectCollection:\r\n" + ex.Message;
                 return false;
             }
-            return false;
+            return true;
         }
 
         #endregion

@@ -14,7 +14,7 @@ namespace LineViewLib
 		{
 			get
 			{
-				double d=mt[1,1]*mt[2,2]-mt[1,2]*mt[2,1];
+				double d=mt[0,0]*mt[1,1]-mt[0,1]*mt[1,0];
 				return (d==0)?false:true;
 			}
 		}

@@ -81,7 +81,7 @@ namespace LineViewLib
                 errorMsg = "Exception in Deserializing MetaCollection:\r\n" + ex.Message;
                 return false;
             }
-            return false;
+            return true;
         }
         public MetaCollection Clone()
         {

@@ -109,9 +109,10 @@ namespace LineViewLib
                 for (int i = 0; i < count; i++)
                 {
                     // The as-cast turns a record of the wrong type into null, and that null is
-                    // still added. A false result from the inner reader is not checked; only its
-                    // errorMsg is kept.
+                    // still added. A message from the inner reader stops the read with false, as
+                    // the stream is no longer aligned.
                     CMeta meta = MapHelper.DeserializeMapObject(br, version, out errorMsg) as CMeta;
+                    if (errorMsg != null) return false;
                     m_Metas.Add(meta);
                 }
 

@@ -172,6 +172,7 @@ namespace LineViewLib
 		#region SetROP2
 		[DllImport(DLLNAME_GDI32,EntryPoint="SetROP2")]
 		public static extern int SetROP2(
+			IntPtr hdc,     // handle of device context
 			int nDrawMode   // drawing mode
 			);
 		#endregion

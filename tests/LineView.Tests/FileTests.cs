@@ -91,6 +91,61 @@ namespace LineView.Tests
 		}
 
 		[Fact]
+		public void Lvf_SavesUnnamedDevicesAndCopiedLinksWithTheirTemplate()
+		{
+			CMeta meta = new CMeta();
+			meta.MetaID = 7;
+			meta.Add(new CPolygon(4, 0, 0, 10, 0));
+			LineViewCtl.METALIB = new MetaLib();
+			LineViewCtl.METALIB.Add(meta);
+			CComplexDev complex = new CComplexDev();
+			complex.Add(new CCircle(0, 0, 5, 0x010101, 0xFFFFFF));
+			CSimpleDev simple = new CSimpleDev();
+			simple.MAPOBJECT = new CLine(0, 0, 5, 5, 0x010101);
+			Layer layer = new Layer();
+			layer.Add(complex);
+			layer.Add(simple);
+			layer.Add(new CLinkObject(7, 0, 1, 50, 0).Clone());
+			layer.Add(new CLinkDev(1, 1, 7, TransParams.Default).Clone(new TransParams(0, 1, 0, 50)));
+			viewer.LAYERSET.Add(layer);
+			string errorMsg;
+
+			Assert.True(viewer.SaveFile(PathOf("copies.lvf"), out errorMsg));
+			Assert.True(viewer.LoadFile(PathOf("copies.lvf"), out errorMsg), errorMsg);
+
+			Layer loaded = (Layer)viewer.LAYERSET[0];
+			Assert.Equal("", ((CComplexDev)loaded[0]).Name);
+			Assert.Equal("", ((CSimpleDev)loaded[1]).Name);
+			Assert.Same(LineViewCtl.METALIB[0], ((CLinkObject)loaded[2]).Linker);
+			Assert.Same(LineViewCtl.METALIB[0], ((CLinkDev)loaded[3]).Linker);
+		}
+
+		[Fact]
+		public void Collections_SayTheyReadWhatTheyWrote()
+		{
+			MapObjectCollection objs = new MapObjectCollection();
+			objs.Add(new CLine(0, 0, 1, 1, 0x010101));
+			CMeta meta = new CMeta();
+			meta.MetaID = 3;
+			MetaCollection metas = new MetaCollection();
+			metas.Add(meta);
+			MemoryStream ms = new MemoryStream();
+			BinaryWriter bw = new BinaryWriter(ms);
+			objs.Serialize(bw);
+			metas.Serialize(bw);
+			ms.Position = 0;
+			BinaryReader br = new BinaryReader(ms);
+			MapObjectCollection objsBack = new MapObjectCollection();
+			MetaCollection metasBack = new MetaCollection();
+			string errorMsg;
+
+			Assert.True(objsBack.Deserialize(br, LVDef.LVFILE_VERSION, out errorMsg));
+			Assert.True(metasBack.Deserialize(br, LVDef.LVFILE_VERSION, out errorMsg));
+			Assert.Equal(1, objsBack.Count);
+			Assert.Equal(3, metasBack[0].MetaID);
+		}
+
+		[Fact]
 		public void Lvf_WithoutViewBoxFitsTheLayers()
 		{
 			LayerSet ls = new LayerSet();
@@ -118,6 +173,18 @@ namespace LineView.Tests
 				bw.Write(LVDef.LVFILE_VERSION);
 				bw.Write(0x12345678);
 			}
+			// The first meta's polygon has a negative point count; the second meta reads well.
+			using (BinaryWriter bw = new BinaryWriter(File.Create(PathOf("meta.lvf"))))
+			{
+				bw.Write(LVDef.SIGN_LVFILE);
+				bw.Write(LVDef.LVFILE_VERSION);
+				bw.Write(LVDef.SIGN_METALIB);
+				bw.Write((int)MapObjectType.MetaLib);
+				bw.Write(2);
+				foreach (int v in new int[] { (int)MapObjectType.Meta, 1, 1, (int)MapObjectType.Polygon, 0, 0, -1,
+					(int)MapObjectType.Meta, 2, 0, LVDef.SIGN_END })
+					bw.Write(v);
+			}
 			viewer.DisplayDemoMap();
 			string errorMsg;
 			viewer.SaveFile(PathOf("demo.lvf"), out errorMsg);
@@ -131,6 +198,8 @@ namespace LineView.Tests
 			Assert.Equal(7, viewer.MapObjectsCount);
 			Assert.False(viewer.LoadFile(PathOf("tag.lvf"), out errorMsg));
 			Assert.Contains("12345678", errorMsg);
+			Assert.False(viewer.LoadFile(PathOf("meta.lvf"), out errorMsg));
+			Assert.Contains("CPolygon", errorMsg);
 			Assert.False(viewer.LoadFile(PathOf("cut.lvf"), out errorMsg));
 			Assert.False(string.IsNullOrEmpty(errorMsg));
 		}
@@ -164,10 +233,15 @@ namespace LineView.Tests
 		}
 
 		[Fact]
-		public void Mif_BadNumberFailsWithTheReason()
+		public void Mif_MissingFileOrBadNumberFailsWithTheReason()
 		{
 			File.WriteAllLines(PathOf("bad.mif"), new string[] { "LINE 1 x 3 4" });
 			string errorMsg;
+			viewer.DisplayDemoMap();
+
+			Assert.False(viewer.LoadFile(PathOf("missing.mif"), out errorMsg));
+			Assert.False(string.IsNullOrEmpty(errorMsg));
+			Assert.Equal(7, viewer.MapObjectsCount);
 
 			Assert.False(viewer.LoadFile(PathOf("bad.mif"), out errorMsg));
 			Assert.False(string.IsNullOrEmpty(errorMsg));
@@ -187,6 +261,8 @@ namespace LineView.Tests
 
 			Assert.True(viewer.SaveFile(PathOf("out.mif"), out errorMsg));
 			string text = File.ReadAllText(PathOf("out.mif"));
+			Assert.Contains("Columns 0", text);
+			Assert.InRange(text.IndexOf("Data"), text.IndexOf("Columns 0"), text.IndexOf("REGION"));
 			Assert.Contains("PLINE 6", text);
 			Assert.Contains("LINE 1 2 3 4", text);
 
@@ -196,10 +272,13 @@ namespace LineView.Tests
 		}
 
 		[Fact]
-		public void Save_OtherExtensionWritesLvfBesideAndSaysSo()
+		public void Save_OtherExtensionWritesLvfBesideAndUnwritablePathSaysWhy()
 		{
 			viewer.DisplayDemoMap();
 			string errorMsg;
+
+			Assert.False(viewer.SaveFile(Path.Combine(PathOf("none"), "map.lvf"), out errorMsg));
+			Assert.False(string.IsNullOrEmpty(errorMsg));
 
 			Assert.False(viewer.SaveFile(PathOf("map.txt"), out errorMsg));
 			Assert.Contains(PathOf("map.lvf"), errorMsg);

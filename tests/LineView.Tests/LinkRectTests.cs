@@ -25,6 +25,32 @@ namespace LineView.Tests
 		}
 
 		[Fact]
+		public void Link_DrawsATurnedEllipseWhereItsTransformPlacesIt()
+		{
+			using (Form form = new Form())
+			{
+				LineViewCtl viewer = Ui.Host(form);
+				CMeta meta = new CMeta();
+				meta.MetaID = 9;
+				meta.Add(new CEllipse(0, 0, 20, 10, 30, 0x010101, 0xFF4FFF));
+				LineViewCtl.METALIB = new MetaLib();
+				LineViewCtl.METALIB.Add(meta);
+				Layer layer = new Layer();
+				layer.Add(new CLinkObject(9, 0, 2.0, 100, 0));
+				layer.Add(new CCircle(0, 0, 1, 0x010101, 0xFFFFFF));
+				viewer.LAYERSET.Add(layer);
+				viewer.ZoomToViewbox();
+
+				// The template's centre lands at (100, 0), and 30 along its long axis stays inside.
+				System.Drawing.Point centre = Ui.ScreenOf(viewer, 100, 0);
+				System.Drawing.Point axis = Ui.ScreenOf(viewer, 100 + 30 * System.Math.Cos(System.Math.PI / 6), 30 * System.Math.Sin(System.Math.PI / 6));
+				int fill = System.Drawing.Color.FromArgb(0xFF, 0x4F, 0xFF).ToArgb();
+				Assert.Equal(fill, viewer.MemoryBitmap.GetPixel(centre.X, centre.Y).ToArgb());
+				Assert.Equal(fill, viewer.MemoryBitmap.GetPixel(axis.X, axis.Y).ToArgb());
+			}
+		}
+
+		[Fact]
 		public void DemoBounds_TakeInBothLinkedCopies()
 		{
 			using (Form form = new Form())
