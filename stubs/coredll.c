@@ -1,6 +1,6 @@
 /*
  * Stand-in for Windows CE's coredll.dll, the device's system library. It is not the real
- * library: it holds only the seven functions that WinceApi (002_LineViewLib/src/Windows.cs)
+ * library: it holds only the seven functions that WinceApi (LineViewLib/src/Windows.cs)
  * calls, enough for LineViewCtl's mouse handlers to run under Mono. It draws nothing.
  * The build compiles it to libcoredll.so beside the program and the tests.
  */
