@@ -21,13 +21,13 @@ namespace LineViewLib
 			try
 			{
 				//版本信息标签
-				bw.Write(0x4C564600);//Version Label
+				bw.Write(LVDef.SIGN_LVFILE);//Version Label
 				bw.Write(LVDef.LVFILE_VERSION);
 				//视图区箱Box和VIEWBOX标签
 
 				if(!viewbox.IsEmpty)
 				{
-					bw.Write(0x56420000);
+					bw.Write(LVDef.SIGN_VIEWBOX);
 					bw.Write(viewbox.XMIN);
 					bw.Write(viewbox.YMIN);
 					bw.Write(viewbox.XMAX);
@@ -37,13 +37,13 @@ namespace LineViewLib
 				//元数据
 				if(LineViewCtl.METALIB != null)
 				{
-					bw.Write(0x4D4C0000);
+					bw.Write(LVDef.SIGN_METALIB);
 					LineViewCtl.METALIB.Serialize(bw);
 				}
 
-				bw.Write(0x4C530000);
+				bw.Write(LVDef.SIGN_LAYERSET);
 				layerset.Serialize(bw);
-				bw.Write(0x454E4400);
+				bw.Write(LVDef.SIGN_END);
 			}
 			finally
 			{

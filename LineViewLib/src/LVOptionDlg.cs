@@ -20,7 +20,7 @@ namespace LineViewLib
 		/// The extra 0 means refresh only when drawing finishes. It pairs with prefix_SmallLarge[3]
 		/// and exists only for the draw step.
 		/// </summary>
-		private int[] DrawSteps = new int[]{LVDef.DRAWSTEP_SMALL, LVDef.DRAWSTEP_MEDIUM, LVDef.DRAWSTEP_LARGE, 0};
+		private int[] DrawSteps = new int[]{LVDef.DRAWSTEP_SMALL, LVDef.DRAWSTEP_MEDIUM, LVDef.DRAWSTEP_LARGE, LVDef.DRAWSTEM_NONE};
 		private int[] CaptureErrors = new int[]{LVDef.CAPTURE_ERROR_SMALL, LVDef.CAPTRUE_ERROR_MEDIUM, LVDef.CAPTURE_ERROR_LARGE};
 		private int[] DbClkIntervals = new int[]{LVDef.DBCLK_INTERVAL_SMALL, LVDef.DBCLK_INTERVAL_MEDIUM, LVDef.DBCLK_INTERVAL_LARGE};
 		private string[] prefix_SmallLarge = new string[]{"小-","中-","大-","无-"};

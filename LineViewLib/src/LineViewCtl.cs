@@ -971,7 +971,7 @@ namespace LineViewLib
             switch (this.CurrentTool)
             {
                 case LVTool.DoNothing:
-                    hCursor = WinceApi.LoadCursor(System.IntPtr.Zero, 32648);
+                    hCursor = WinceApi.LoadCursor(System.IntPtr.Zero, WinceApi.IDC_NO);
                     break;
                 case LVTool.Pan:
                     //平移视图
@@ -991,7 +991,7 @@ namespace LineViewLib
                     m_Brush.Color = Color.FromArgb(255, Color.FromArgb(LVDef.COLOR_BKGROUND_WHITE));
                     m_PtLast.X = e.X;
                     m_PtLast.Y = e.Y;
-                    hCursor = WinceApi.LoadCursor(IntPtr.Zero, 32649);
+                    hCursor = WinceApi.LoadCursor(IntPtr.Zero, WinceApi.IDC_HAND);
                     break;
                 case LVTool.ZoomToRect:
                     // The focus rectangle is reset to a 1-pixel rectangle off-screen, so the first
@@ -1000,7 +1000,7 @@ namespace LineViewLib
                     m_FocusRect.Top = -1;
                     m_FocusRect.Right = -1;
                     m_FocusRect.Bottom = -1;
-                    hCursor = WinceApi.LoadCursor(IntPtr.Zero, 32515);
+                    hCursor = WinceApi.LoadCursor(IntPtr.Zero, WinceApi.IDC_CROSS);
                     break;
             }//::..
 
