@@ -32,14 +32,13 @@ namespace LineViewLib
         public CPolygon(int num, double cx, double cy, double radius, int startAngle)
         {
             Points = ArrayFactory.GetDoubles(num * 2);
-            // Despite the name, this holds the start angle converted to radians.
-            double startRadius = startAngle * Math.PI / 180;
-            double deltaRadius = 2 * Math.PI / num;
+            double startRadians = startAngle * Math.PI / 180;
+            double deltaRadians = 2 * Math.PI / num;
 
             for( int i = 0; i < num; i++)
             {
-                Points[i*2]=cx + radius * Math.Cos(deltaRadius * i + startRadius);
-                Points[i*2 + 1]= cy + radius * Math.Sin(deltaRadius * i + startRadius);
+                Points[i*2]=cx + radius * Math.Cos(deltaRadians * i + startRadians);
+                Points[i*2 + 1]= cy + radius * Math.Sin(deltaRadians * i + startRadians);
             }
         }
 

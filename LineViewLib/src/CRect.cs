@@ -66,10 +66,10 @@ namespace LineViewLib
         /// </summary>
         private double[] GetCPoints(int startAngle)
         {
-            double radius = startAngle * Math.PI / 180;
+            double radians = startAngle * Math.PI / 180;
             // Halved here so w and h below act as half-extents without dividing each product.
-            double sin = Math.Sin(radius) / 2;         
-            double cos = Math.Cos(radius) / 2;
+            double sin = Math.Sin(radians) / 2;         
+            double cos = Math.Cos(radians) / 2;
             double cx = CenterX, cy = CenterY, w = Width, h = Height;
 
             double[] points = new double[8];
@@ -89,9 +89,9 @@ namespace LineViewLib
         {
             // The transform's rotation is added to the rectangle's own, and size is scaled, so the
             // shape is rebuilt around the transformed centre.
-            double radius = (startAngle + tran.angle) * Math.PI / 180;
-            double sin = Math.Sin(radius) / 2;         
-            double cos = Math.Cos(radius) / 2;
+            double radians = (startAngle + tran.angle) * Math.PI / 180;
+            double sin = Math.Sin(radians) / 2;         
+            double cos = Math.Cos(radians) / 2;
             double[] center = MapHelper.Transform(CenterX, CenterY, tran);
             double cx = center[0], cy = center[1];
             double w = Width * tran.scale;

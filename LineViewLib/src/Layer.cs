@@ -149,16 +149,16 @@ namespace LineViewLib
         {
             atLayer = null;
             int i;
-            MapObject onjs;
+            MapObject obj;
             
             //在容器中循环寻找被捕获物体
             for (i = Count - 1; i >= 0; i--)
             {
-                onjs = this[i];
-                if (onjs.BeCaptured(x,y,cx, cy, error, view))
+                obj = this[i];
+                if (obj.BeCaptured(x,y,cx, cy, error, view))
                 {
                     atLayer = this;
-                    return onjs;
+                    return obj;
                 }
             }
             return null;  //返回被捕获对象

@@ -124,7 +124,7 @@ namespace LineViewLib
         public override IMapObject GetMapObject(int x, int y, double cx, double cy, double error, MapView view, out Layer atLayer)
         {
             atLayer = null;
-            IMapObject onjs;
+            IMapObject obj;
             ILayer layer;
 
             //在容器中循环寻找被捕获物体
@@ -135,9 +135,9 @@ namespace LineViewLib
                 {
                     continue;
                 }
-                onjs = this[i].GetMapObject(x, y, cx, cy, error, view, out atLayer);
-                if (onjs != null)
-                    return onjs;
+                obj = this[i].GetMapObject(x, y, cx, cy, error, view, out atLayer);
+                if (obj != null)
+                    return obj;
             }
             return null;  //返回被捕获对象
         }

@@ -373,17 +373,17 @@ namespace LineViewLib
             m_LayerSet.Clear();
 
             //创建地物类A
-            CPolygon m_Polygon = new CPolygon(5, 50, 50, 40, -90);
-            CText m_Text = new CText("这是示例文字o(∩_∩)--Calrarel", 20, 200, 220, 20, 0, 0, 0);
-            CEllipse m_Ellipse = new CEllipse(300, 300, 120, 50, 30, 0x010101, 0xFF4FFF);
-            CCircle m_Circle = new CCircle(200, 200, 50, 0x010101, 0x558899);
+            CPolygon polygon = new CPolygon(5, 50, 50, 40, -90);
+            CText text = new CText("这是示例文字o(∩_∩)--Calrarel", 20, 200, 220, 20, 0, 0, 0);
+            CEllipse ellipse = new CEllipse(300, 300, 120, 50, 30, 0x010101, 0xFF4FFF);
+            CCircle circle = new CCircle(200, 200, 50, 0x010101, 0x558899);
             double[] cps = new double[] { 0, 0, 300, 200, 100, 300, 400, 200, 200, 250, 0, 0 };
-            CPolyline m_Polyline = new CPolyline(cps, 0x010101);
+            CPolyline polyline = new CPolyline(cps, 0x010101);
 
             //将地物类A加入地物元库
             CMeta meta = new CMeta();
             meta.MetaID = 0x0101;
-            meta.Add(m_Polygon);
+            meta.Add(polygon);
             //为了方便演示，这里直接创建默认地物元库METALIB
             METALIB = new MetaLib();
             METALIB.Add(meta);
@@ -392,18 +392,18 @@ namespace LineViewLib
             TransParams tran = new TransParams(20, 1.3, 200, 280);
 
             //创建普通链接地物和坐标转换地物
-            CLinkObject m_LinkedObject1 = new CLinkObject(meta.MetaID, tran);
-            CLinkObject m_LinkedObject2 = new CLinkObject(meta.MetaID, 0, 2.0, 400, 100);
+            CLinkObject linkedObject1 = new CLinkObject(meta.MetaID, tran);
+            CLinkObject linkedObject2 = new CLinkObject(meta.MetaID, 0, 2.0, 400, 100);
 
             //创建一个图层(Layer)，将地物添加至这个图层
             Layer layer = new Layer();
-            layer.Add(m_Polygon);
-            layer.Add(m_Text);
-            layer.Add(m_Ellipse);
-            layer.Add(m_Circle);
-            layer.Add(m_Polyline);
-            layer.Add(m_LinkedObject1);
-            layer.Add(m_LinkedObject2);
+            layer.Add(polygon);
+            layer.Add(text);
+            layer.Add(ellipse);
+            layer.Add(circle);
+            layer.Add(polyline);
+            layer.Add(linkedObject1);
+            layer.Add(linkedObject2);
             layer.Name = "图层001";
 
             //创建一个图层组(LayerSet)，将图层添加至该图层组
@@ -431,9 +431,9 @@ namespace LineViewLib
         //载入文件
         public bool LoadFile(string filename, out string errorMsg)
         {
-            string fileextern = System.IO.Path.GetExtension(filename);
+            string extension = System.IO.Path.GetExtension(filename);
             bool ret = false;
-            switch (fileextern.ToLower())
+            switch (extension.ToLower())
             {
                 case ".lvf":
                     {
@@ -449,7 +449,7 @@ namespace LineViewLib
                     }
                 default:
                     {
-                        errorMsg = "不支持的文件扩展名：" + fileextern;
+                        errorMsg = "不支持的文件扩展名：" + extension;
                         break;
                     }
             }//::switch
@@ -472,12 +472,12 @@ namespace LineViewLib
         public bool SaveFile(string filename, out string errorMsg)
         {
             errorMsg = null;
-            string fileextern = System.IO.Path.GetExtension(filename);
+            string extension = System.IO.Path.GetExtension(filename);
             bool ret = true; ;
             // A file that cannot be written returns false with the reason instead of throwing.
             try
             {
-                switch (fileextern.ToLower())
+                switch (extension.ToLower())
                 {
                     case ".lvf":
                         LVFileIO.SaveFile(filename, m_LayerSet, m_ViewBox);
@@ -494,7 +494,7 @@ namespace LineViewLib
                         // false is returned so the caller can report the name change written into
                         // errorMsg.
                         string filenamelvf = System.IO.Path.ChangeExtension(filename, ".lvf");
-                        errorMsg = string.Format("不支持的扩展名:{0}，将保存为lvf地图类型:{1}", fileextern, filenamelvf);
+                        errorMsg = string.Format("不支持的扩展名:{0}，将保存为lvf地图类型:{1}", extension, filenamelvf);
                         LVFileIO.SaveFile(filenamelvf, m_LayerSet, m_ViewBox);
                         ret = false;
 

@@ -274,11 +274,11 @@ namespace LineViewLib
 		public static bool CPointInRectD(double cx,double cy,double x1,double y1,double x2,double y2)
 		{
 			// An inclusive test that accepts the corners in either order.
-			double xmax=Math.Min(x1,x2);
-			double xmin=Math.Max(x1,x2);
-			double ymax=Math.Min(y1,y2);
-			double ymin=Math.Max(y1,y2);
-			if(cx<xmax || cx>xmin || cy<ymax || cy>ymin)
+			double xmin=Math.Min(x1,x2);
+			double xmax=Math.Max(x1,x2);
+			double ymin=Math.Min(y1,y2);
+			double ymax=Math.Max(y1,y2);
+			if(cx<xmin || cx>xmax || cy<ymin || cy>ymax)
 				return false;
 			else
 				return true;
