@@ -308,12 +308,10 @@ namespace GisCtlDemo2
 			filedlg.Filter = "*.lvf (矢量图形）|*.lvf|*.mif (MapInfo文件)|*.mif|*.* (所有文件)|*.*";
 
 			string filename;
-			int index = -1;
 			DialogResult ret = filedlg.ShowDialog();
 			if(ret==DialogResult.OK)
 			{
 				filename = filedlg.FileName;
-				index = filedlg.FilterIndex;
 			}
 			else
 			{

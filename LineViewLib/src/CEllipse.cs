@@ -89,7 +89,7 @@ namespace LineViewLib
 		{
 			// This is the rotated bounding box. Cos and sin are taken as absolute values, so it
 			// holds at any angle, negative ones too; at 0 degrees it reduces to RX by RY.
-			double angle = (double)StartAngle * Math.PI / 180;
+			double angle = StartAngle * Math.PI / 180;
 			double dx = RX * Math.Abs(Math.Cos(angle)) + RY * Math.Abs(Math.Sin(angle));
 			double dy = RX * Math.Abs(Math.Sin(angle)) + RY * Math.Abs(Math.Cos(angle));
 			return new RectangleD(CenterX - dx, CenterY - dy, CenterX + dx, CenterY + dy);

@@ -215,11 +215,11 @@ namespace LineViewLib
 
             double alpha = StartAngle * Math.PI / 180;
             //应先旋转再取边框
-            double x1 = X + FONT_SIZE * (1 + ((double)Text.Length - 1) * System.Math.Cos(alpha));
+            double x1 = X + FONT_SIZE * (1 + (Text.Length - 1) * System.Math.Cos(alpha));
             // A rotated string spans one glyph plus (n-1) steps of FONT_SIZE along the angle. For
             // example, 3 characters at size 10 and 90° give a width of about 10 and a height of
             // 30.
-            double yoff = FONT_SIZE * (1 + ((double)Text.Length - 1) * System.Math.Sin(alpha));
+            double yoff = FONT_SIZE * (1 + (Text.Length - 1) * System.Math.Sin(alpha));
             return new RectangleD(X, YMIN, x1, YMIN + yoff);
         }
 

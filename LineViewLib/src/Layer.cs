@@ -167,8 +167,6 @@ namespace LineViewLib
         public override void DrawByStep(Graphics gMem, Graphics gCtl, Pen pen, SolidBrush brush, MapView view, Canvas canvas, Bitmap memBitmap, int step)
         {
             int i = 0;
-
-            i = 0;
             while (i < this.Count)
             {
                 this[i].Draw(gMem, pen, brush, view, canvas);

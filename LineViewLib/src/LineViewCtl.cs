@@ -473,7 +473,7 @@ namespace LineViewLib
         {
             errorMsg = null;
             string extension = System.IO.Path.GetExtension(filename);
-            bool ret = true; ;
+            bool ret = true;
             // A file that cannot be written returns false with the reason instead of throwing.
             try
             {

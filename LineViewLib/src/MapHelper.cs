@@ -143,8 +143,6 @@ namespace LineViewLib
 			// Rotates by angle degrees, then scales, then offsets by (dx,dy). Detransform undoes
 			// exactly this order.
 			double d_a=tran.angle*MapHelper.Factor_DegreeToRadian;
-			double sina=Math.Sin(d_a);
-			double cosa=Math.Cos(d_a);
 			double[] values=new double[2];
 			values[0]=x*Math.Cos(d_a)*tran.scale-y*Math.Sin(d_a)*tran.scale+tran.dx;
 			values[1]=x*Math.Sin(d_a)*tran.scale+y*Math.Cos(d_a)*tran.scale+tran.dy;
@@ -168,8 +166,7 @@ namespace LineViewLib
 			// A zero scale cannot be inverted, so (0,0) is returned instead of dividing by zero.
 			if(tran.scale==0)
 			{
-				double[] dummy={0,0};
-				return dummy;
+				return new double[]{0,0};
 			}
 
 			d_a=tran.angle*MapHelper.Factor_DegreeToRadian;
